@@ -3,7 +3,6 @@ using System;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.Content;
-using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Media;
@@ -131,8 +130,8 @@ namespace oMaE
             World3D.Visible = true;
             // The opening ends at the entrance door puzzle. Its Back button is hidden so the
             // player cannot skip it, and CompleteMinigame shows it again.
-            Play2DGame(Map.Entrance.DoorLock, new Vector2(0, 0), Map.mStart);
             Map.Entrance.DoorLock.Back.Visible = false;
+            Play2DGame(Map.Entrance.DoorLock, new Vector2(0, 0), Map.mStart);
         }
 
         /// <summary>

@@ -7,6 +7,8 @@ using System.Collections.Generic;
 
 namespace oMaE
 {
+    public enum MouseButton { LEFT, CENTER, RIGHT }
+
     /// <summary>
     /// Per-frame input snapshot with edge detection; handle() lets one consumer claim a press so
     /// others in the same frame ignore it.

@@ -1,4 +1,3 @@
-using oMaE.Audio;
 using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.Graphics;
 using System;
@@ -7,6 +6,7 @@ namespace oMaE
 {
     public enum TextHorizontal { LEFT, RIGHT, CENTERED }
     public enum TextVertical { TOP, BOTTOM, CENTERED }
+    public enum FontSize { NORMAL, LARGE }
 
     /// <summary>
     /// Draws in a region; negative coordinates count from its right or bottom edge.

@@ -8,6 +8,8 @@ using oMaE.Widgets;
 
 namespace oMaE
 {
+    public enum SCREENS { INVENTORY, ENCYCLOPHANT }
+
     /// <summary>
     /// Owns the single Inventory and Encyclophant screens, both hidden until a screen button shows
     /// them.

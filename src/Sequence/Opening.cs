@@ -43,13 +43,16 @@ namespace oMaE.Sequence
             {
                 // Showing the sequence restarts the narration and the image clock, so the images
                 // stay in step with the audio.
+                if (value)
+                {
+                    current = 0;
+                    timing = 0;
+                }
                 if (speech != null)
                 {
                     if (value)
                     {
                         speech.Play();
-                        current = 0;
-                        timing = 0;
                     }
                     else
                     {

@@ -3,6 +3,8 @@ using Microsoft.Xna.Framework.Input;
 
 namespace oMaE.Widgets
 {
+    public enum TextLocation { LEFT, RIGHT }
+
     /// <summary>
     /// A toggle that belongs to a RadioGroup. It shows one of two images by state and draws its
     /// label beside them.

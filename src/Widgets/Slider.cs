@@ -5,6 +5,11 @@ using System.Collections.Generic;
 
 namespace oMaE.Widgets
 {
+    public interface ISliderListener<O>
+    {
+        void SliderUpdated(Slider<O> slider);
+    }
+
     /// <summary>
     /// A bar that snaps to one of Options. Slide runs 0..1 and maps evenly onto the option indices.
     /// </summary>

@@ -61,10 +61,10 @@ namespace oMaE.Overworld.Objects
             wVector *= 0.5f;
 
             Color = color;
-            // The rows map model X, Y and Z to world X, h/2 and w/2, and the translation moves the
+            // The rows map model X, Y and Z to Normal, h/2 and w/2, and the translation moves the
             // mesh origin to the quad centre, position + h/2 + w/2.
             transform = new Matrix(//row major notation
-                        1, 0, 0, 0,
+                        Normal.X, Normal.Y, Normal.Z, 0,
                         hVector.X, hVector.Y, hVector.Z, 0,
                         wVector.X, wVector.Y, wVector.Z, 0,
                         position.X + hVector.X + wVector.X, position.Y + hVector.Y + wVector.Y, position.Z + hVector.Z + wVector.Z, 1
