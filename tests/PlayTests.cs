@@ -147,7 +147,16 @@ namespace oMaE.Tests
             game.Wait(16);
             Assert.True(Opening.Visible);
             Assert.True(Images[0].Visible);
-            Assert.False(Images[8].Visible);
+
+            for (int i = 0; i < 4; i++) game.Wait(999);
+            game.Press(Keys.Space);
+            game.Press(Keys.Enter);
+            game.Click(900, 25);
+            game.Click(500, 275);
+            game.Click(500, 200);
+            game.Wait(16);
+            Assert.True(Images[0].Visible);
+            Assert.False(Images[1].Visible);
         }
 
         [Fact]

@@ -45,6 +45,9 @@ namespace oMaE.Sequence
                 // stay in step with the audio.
                 if (value)
                 {
+                    // A skipped sequence leaves its last image shown and may leave its clock paused.
+                    foreach (Image2D image in sequence) image.Visible = false;
+                    Active = true;
                     current = 0;
                     timing = 0;
                 }
