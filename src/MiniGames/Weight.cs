@@ -1,5 +1,4 @@
 using Microsoft.Xna.Framework;
-using oMaE.Widgets;
 
 namespace oMaE.MiniGames
 {
