@@ -51,8 +51,8 @@ namespace oMaE
 
         protected override void Initialize()
         {
-            // The projection uses the display's aspect ratio, not the 1000x500 back buffer.
-            ProjectionMatrix = Matrix.CreatePerspectiveFieldOfView(MathHelper.ToRadians(45.0f), GraphicsDevice.DisplayMode.AspectRatio,
+            // The projection uses the 1000x500 back buffer's aspect ratio, not the display's.
+            ProjectionMatrix = Matrix.CreatePerspectiveFieldOfView(MathHelper.ToRadians(45.0f), GraphicsDevice.Viewport.AspectRatio,
                                                                     1.0f, 10000.0f);
             World2D.Add(Minigames);
             World2D.Add(this.Screens);

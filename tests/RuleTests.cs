@@ -1,6 +1,7 @@
 using System;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Input;
+using oMaE.MiniGames;
 using oMaE.Widgets;
 using Xunit;
 
@@ -54,6 +55,30 @@ namespace oMaE.Tests
             Assert.Same(second, group.ActiveButton);
             Assert.True(second.Active);
             Assert.False(first.Active);
+
+            Frame(55, 15, false);
+            group.UpdateAll(state);
+            Frame(55, 15, true);
+            group.UpdateAll(state);
+            Assert.Null(group.ActiveButton);
+            Assert.False(second.Active);
+        }
+
+        [Fact]
+        public void ASliderStartsAtItsGivenValueSnappedToAnOption()
+        {
+            Slider<int> slider = new Slider<int>(Vector2.Zero, new Vector2(100, 10), 0, new[] { 0, 1, 2, 3, 4 }, .6f);
+            Assert.Equal(.5f, slider.Slide);
+            Assert.Equal(2, slider.Selected);
+        }
+
+        [Fact]
+        public void TheHeatFieldsColoursStayInTheirChannelsAndItsSketchpadClearsBeforeItsFirstDraw()
+        {
+            field_prototype field = new field_prototype();
+            Assert.Equal(0xFF0000FFu, field.heatColor(0, 10));
+            Assert.Equal(0xFFFF0000u, field.heatColor(12, 10));
+            new etch_a_sketch().clear();
         }
     }
 }

@@ -43,13 +43,14 @@ namespace oMaE.MiniGames
             if (currentState.LeftButton == ButtonState.Pressed)
             {
                 // Paints a 6x6 block, from offset -3 to 2, around the cursor and marks those cells
-                // as sources.
+                // as sources. Cells past an edge wrap to the far side, as setPixel does.
                 for (int j = -3; j < 3; j++)
                 {
                     for (int i = -3; i < 3; i++)
                     {
                         sketchpad.setPixel(currentState.Y + i, currentState.X + j);
-                        on[(currentState.X + i) + (currentState.Y + j) * sketchpad.getW()] = true;
+                        int x = ((currentState.X + i) % w + w) % w, y = ((currentState.Y + j) % h + h) % h;
+                        on[x + y * sketchpad.getW()] = true;
                     }
                 }
             }
@@ -72,17 +73,17 @@ namespace oMaE.MiniGames
         }
 
         /// <summary>
-        /// Packs a 32-bit colour with top byte 255, then balance, 0, and 256-balance; value = max/2
-        /// gives balance 128.
+        /// Packs a 32-bit colour with top byte 255, then balance, 0, and 255-balance; value = max/2
+        /// gives balance 128, and values past max give 255.
         /// </summary>
         public uint heatColor(double value, double max)
         {
             value /= max;
             uint result_Col = 255;
-            uint balance = (uint)(value * 256.0);
+            uint balance = System.Math.Min(255u, (uint)(value * 256.0));
             result_Col = (result_Col << 8) + balance;
             result_Col <<= 8;
-            result_Col = (result_Col << 8) + (256 - balance);
+            result_Col = (result_Col << 8) + (255 - balance);
             return result_Col;
         }
 

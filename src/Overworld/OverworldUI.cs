@@ -40,7 +40,7 @@ namespace oMaE.Overworld {
             screen.FillRectangle(new Rectangle(800, 0, 200, 50), Color.Brown);
             if (MapVisible) screen.FillRectangle(new Rectangle(0, 0, 200, 50), Color.Brown);
             //New Row of Text
-            screen.DrawText(Text, new Vector2(500, 400), TextHorizontal.CENTERED, TextVertical.TOP, Color.White);
+            screen.DrawText(Text, new Vector2(500, 440), TextHorizontal.CENTERED, TextVertical.TOP, Color.White);
             base.Draw(screen);
         }
 

@@ -35,13 +35,12 @@ namespace oMaE.Widgets
         
         /// <summary>
         /// Called after the button has already toggled itself. Clicking the active button again
-        /// leaves it active here, because the reset to null is immediately replaced by the same
-        /// button.
+        /// has switched it off, so the group is left with no active button.
         /// </summary>
         public void UpdateComponent(RadioButton radioButton)
         {
             if (ActiveButton == radioButton) ActiveButton = null;
-            if (ActiveButton == null) ActiveButton = radioButton;
+            else if (ActiveButton == null) ActiveButton = radioButton;
             else
             {
                 // Clear switches the old button off and marks it updated so listeners see the

@@ -47,11 +47,10 @@ namespace oMaE.Widgets
             this.Location = Location;
             this.Scale = Scale;
             this.Orientation = Orientation;
-            // Options is still null at this point, so the starting value is not snapped and
-            // listeners fire before any are added.
-            Slide = slide;
-
+            // Options is set first, so the starting value is snapped and stored; listeners fire
+            // before any are added.
             this.Options = Options;
+            Slide = slide;
 
         }
 

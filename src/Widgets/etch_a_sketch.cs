@@ -43,6 +43,7 @@ namespace oMaE.Widgets {
         }
 
         public void clear() {
+            if (sketchboard == null) return;
             // Every pixel is set to opaque white.
             for (int x = 0; x < sketchData.Length; x++) { sketchData[x] = 0xFFFFFFFF; }
             sketchboard.SetData<uint>(sketchData);

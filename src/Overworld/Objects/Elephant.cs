@@ -103,6 +103,7 @@ namespace oMaE.Overworld.Objects {
         public void stop() {
             velocity = 0;
             angularVelocity = 0;
+            bounceMomentum = Vector3.Zero;
         }
 
         public Vector3 Heading {
